@@ -1,6 +1,5 @@
-// Stand-in for WMI's System.Management, which Mono does not implement. Each processor block of
-// /proc/cpuinfo is one win32_processor instance; ProcessorId is made from its flags, cpu family,
-// model and stepping as Windows makes it from CPUID leaf 1: EDX, then EAX, in hex.
+// Stand-in for WMI's System.Management, which Mono lacks: each processor block of /proc/cpuinfo
+// that has flags is a win32_processor instance, its ProcessorId made as from CPUID leaf 1.
 using System.Collections.Generic;
 using System.IO;
 
@@ -8,7 +7,7 @@ namespace System.Management
 {
     public class ManagementClass
     {
-        // The leaf-1 EDX feature bits in order; "-" marks the reserved bits 10 and 20.
+        // The leaf-1 EDX bits in order; "-" marks the reserved bits 10 and 20.
         private static readonly string[] EdxFlags = ("fpu vme de pse tsc msr pae mce cx8 apic - sep mtrr pge mca cmov pat pse36 pn clflush"
             + " - dts acpi mmx fxsr sse sse2 ss ht tm ia64 pbe").Split(' ');
 
@@ -24,35 +23,25 @@ namespace System.Management
                 foreach (string line in block.Split('\n'))
                 {
                     string[] pair = line.Split(new[] { ':' }, 2);
-                    if (pair.Length == 2)
-                    {
-                        fields[pair[0].Trim()] = pair[1].Trim();
-                    }
+                    fields[pair[0].Trim()] = pair.Length == 2 ? pair[1].Trim() : "";
                 }
                 if (fields.TryGetValue("flags", out string flags))
                 {
+                    var names = new HashSet<string>(flags.Split(' '));
+                    uint edx = 0;
+                    for (int i = 0; i < EdxFlags.Length; i++)
+                    {
+                        edx |= names.Contains(EdxFlags[i]) ? 1u << i : 0;
+                    }
+                    int family = int.Parse(fields["cpu family"]);
+                    int model = int.Parse(fields["model"]);
+                    int eax = int.Parse(fields["stepping"]) | (model & 0xF) << 4 | Math.Min(family, 15) << 8
+                        | (model >> 4) << 16 | Math.Max(family - 15, 0) << 20;
                     var mo = new ManagementObject();
-                    mo.Properties["ProcessorId"] = new PropertyData { Value = ProcessorId(fields, new HashSet<string>(flags.Split(' '))) };
+                    mo.Properties["ProcessorId"] = new PropertyData { Value = edx.ToString("X8") + eax.ToString("X8") };
                     yield return mo;
                 }
             }
-        }
-
-        private static string ProcessorId(Dictionary<string, string> fields, HashSet<string> flags)
-        {
-            uint edx = 0;
-            for (int i = 0; i < EdxFlags.Length; i++)
-            {
-                if (flags.Contains(EdxFlags[i]))
-                {
-                    edx |= 1u << i;
-                }
-            }
-            int family = int.Parse(fields["cpu family"]);
-            int model = int.Parse(fields["model"]);
-            int eax = int.Parse(fields["stepping"]) | (model & 0xF) << 4 | Math.Min(family, 15) << 8
-                | (model >> 4) << 16 | Math.Max(family - 15, 0) << 20;
-            return edx.ToString("X8") + eax.ToString("X8");
         }
     }
 
