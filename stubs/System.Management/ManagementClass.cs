@@ -1,5 +1,4 @@
-// Stand-in for WMI's System.Management, which Mono lacks: each processor block of /proc/cpuinfo
-// that has flags is a win32_processor instance, its ProcessorId made as from CPUID leaf 1.
+// Stand-in for WMI, which Mono lacks: win32_processor instances read from /proc/cpuinfo.
 using System.Collections.Generic;
 using System.IO;
 
@@ -7,9 +6,8 @@ namespace System.Management
 {
     public class ManagementClass
     {
-        // The leaf-1 EDX bits in order; "-" marks the reserved bits 10 and 20.
-        private static readonly string[] EdxFlags = ("fpu vme de pse tsc msr pae mce cx8 apic - sep mtrr pge mca cmov pat pse36 pn clflush"
-            + " - dts acpi mmx fxsr sse sse2 ss ht tm ia64 pbe").Split(' ');
+        // ProcessorId is CPUID leaf 1's EDX, these flags in bit order ("-" is reserved), then EAX.
+        private static readonly string[] EdxFlags = "fpu vme de pse tsc msr pae mce cx8 apic - sep mtrr pge mca cmov pat pse36 pn clflush - dts acpi mmx fxsr sse sse2 ss ht tm ia64 pbe".Split(' ');
 
         public ManagementClass(string path)
         {
