@@ -61,10 +61,10 @@ namespace Demo
         }
         static string GetSavedHWID()
         {
-            string f = Path.Combine(Application.StartupPath, HWID_FILE_NAME);
-            if (File.Exists(f))
+            string savedFile = Path.Combine(Application.StartupPath, HWID_FILE_NAME);
+            if (File.Exists(savedFile))
             {
-                return File.ReadAllText(f);
+                return File.ReadAllText(savedFile);
             }
             return null;
         }
